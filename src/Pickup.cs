@@ -233,11 +233,10 @@ public class Pickup : MonoBehaviour
         // chances is indexed by the number of items held, so it needs maxCollectibles + 1 entries.
         int chance = chances[collectedIndex];
 
-        // Random.Range with ints gives 0 to 99, and because of the <= test a chance of 0 still
-        // fumbles one time in 100.
+        // Random.Range with ints gives 0 to 99, so a chance of N fumbles N times in 100.
         int result = Random.Range(0, 100);
 
-        bool willFumble = result <= chance;
+        bool willFumble = result < chance;
         if (willFumble)
         {
             anim.Play("Fumble Ani");
