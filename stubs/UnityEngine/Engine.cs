@@ -27,7 +27,6 @@ namespace UnityEngine
         /// <summary>The scene's objects go, the builder makes the new ones and they are woken.</summary>
         public static void LoadScene(int index)
         {
-            objects.ForEach(o => o.destroyed = true);
             objects.Clear();
             routines.Clear();
             destroying.Clear();
@@ -69,7 +68,7 @@ namespace UnityEngine
 
         internal static void Wake()
         {
-            foreach (MonoBehaviour behaviour in Active().SelectMany(o => o.components).OfType<MonoBehaviour>().Where(b => !b.awoken).ToList())
+            foreach (MonoBehaviour behaviour in ActiveBehaviours().Where(b => !b.awoken).ToList())
             {
                 behaviour.awoken = true;
                 Call(behaviour, "Awake");
@@ -78,12 +77,14 @@ namespace UnityEngine
 
         static List<GameObject> Active() => objects.Where(o => o.activeInHierarchy).ToList();
 
-        static List<MonoBehaviour> Behaviours() => Active().SelectMany(o => o.components).OfType<MonoBehaviour>().Where(b => b.enabled).ToList();
+        static IEnumerable<MonoBehaviour> ActiveBehaviours() => Active().SelectMany(o => o.components).OfType<MonoBehaviour>();
+
+        static List<MonoBehaviour> Behaviours() => ActiveBehaviours().Where(b => b.enabled).ToList();
 
         /// <summary>A message reaches the enabled behaviours of an active object, private methods included.</summary>
         static void Send(MonoBehaviour behaviour, string message, params object[] args)
         {
-            if (behaviour.enabled && behaviour.gameObject.activeInHierarchy && !behaviour.gameObject.destroyed)
+            if (behaviour.enabled && behaviour.gameObject.activeInHierarchy)
             {
                 Call(behaviour, message, args);
             }
@@ -184,7 +185,6 @@ namespace UnityEngine
         static void Remove(GameObject o)
         {
             o.transform.children.ToList().ForEach(child => Remove(child.gameObject));
-            o.destroyed = true;
             objects.Remove(o);
             o.transform.parent = null;
             routines.ForEach(routine => routine.stopped |= routine.owner.gameObject == o);

@@ -7,7 +7,6 @@ namespace UnityEngine
     public class Object
     {
         public string name;
-        internal bool destroyed;
 
         /// <summary>Copies the object with its components, field values as they are, into the running scene
         /// and wakes them.</summary>
