@@ -53,8 +53,12 @@ public class MainMenu : MonoBehaviour
     public void Quit()
     {
         Debug.Log("Quit");
-        // EditorApplication exists only in the editor assembly, so this reference only builds
-        // inside the editor.
+        // EditorApplication exists only in the editor assembly, so a player build quits the
+        // application instead.
+#if UNITY_EDITOR
         UnityEditor.EditorApplication.isPlaying = false;
+#else
+        Application.Quit();
+#endif
     }
 }

@@ -109,9 +109,9 @@ public class Pickup : MonoBehaviour
             }
         }
 
-        // Keyboard pickup keys exist for Player1 and Player2 only and are read even while inputs
-        // are disabled.
-        if((player == PlayerInput.Player1 && Input.GetButtonDown("kL2")) || (player == PlayerInput.Player2 && Input.GetButtonDown("kR2")))
+        // Keyboard pickup keys exist for Player1 and Player2 only and, like the triggers, are read
+        // only while inputs are enabled.
+        if(inputsEnabled && ((player == PlayerInput.Player1 && Input.GetButtonDown("kL2")) || (player == PlayerInput.Player2 && Input.GetButtonDown("kR2"))))
         {
             inputPressed = true;
         }         

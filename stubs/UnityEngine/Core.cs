@@ -76,6 +76,15 @@ namespace UnityEngine
         public static float timeScale = 1f;
     }
 
+    public static class Application
+    {
+        /// <summary>Ends the host's run, as stopping play does in the editor.</summary>
+        public static void Quit()
+        {
+            UnityEditor.EditorApplication.isPlaying = false;
+        }
+    }
+
     public static class Debug
     {
         public static void Log(object message)
