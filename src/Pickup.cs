@@ -162,14 +162,14 @@ public class Pickup : MonoBehaviour
 
             // The collectible is read before PickUp destroys it, since its type is needed
             // afterwards.
-            Collectible x = detectedSpawnPosition.GetCollectible();
+            Collectible collectible = detectedSpawnPosition.GetCollectible();
 
             detectedSpawnPosition.PickUp();
             // The held item is a separate sprite prefab placed at the slot for the current count,
             // so collectedPositions needs maxCollectibles entries.
-            CollectibleSprites y = CollectibleSpriteFactory.Instance.GetCollectibleSprites(x.collectibleType, collectedPositions[collectedIndex].position);
-            y.transform.parent = this.transform;
-            collected[collectedIndex] = y;                  
+            CollectibleSprites heldSprite = CollectibleSpriteFactory.Instance.GetCollectibleSprites(collectible.collectibleType, collectedPositions[collectedIndex].position);
+            heldSprite.transform.parent = this.transform;
+            collected[collectedIndex] = heldSprite;                  
 
             collectedIndex++;
             onCollectible = false;
