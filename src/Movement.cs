@@ -177,8 +177,8 @@ public class Movement : MonoBehaviour
             GetComponent<Pickup>().Fumble(fumbleChance);
             // The contact normal points away from the other player, which gives the push its
             // direction.
-            Vector2 collissionNormal = collision.contacts[0].normal;
-            AddForce(collissionNormal);
+            Vector2 collisionNormal = collision.contacts[0].normal;
+            AddForce(collisionNormal);
         }
     }
 
@@ -198,7 +198,7 @@ public class Movement : MonoBehaviour
     {
         for(int i = 1; i <= knockbackFrames; i++)
         {
-            rb.velocity = new Vector2(dir.x, dir.y) * fumbleKnockback;
+            rb.velocity = dir * fumbleKnockback;
             yield return new WaitForEndOfFrame();
         }
 
